@@ -137,17 +137,18 @@ namespace HeicConverter.Processor
                 {
                     Photo photo = new Photo { InputFilePath = path, Title = Path.GetFileNameWithoutExtension(path) };
 
-                    // Copied, so the bitmap does not depend on the stream staying open.
+                    // Frozen, since it is made on a pool thread and shown on the UI thread.
+                    BitmapFrame thumbnail = BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+                    thumbnail.Freeze();
+                    photo.Thumbnail = thumbnail;
+
+                    // Made last, so a file that fails above leaves no bitmap undisposed. Copied, so
+                    // the bitmap does not depend on the stream staying open.
+                    stream.Position = 0;
                     using (Bitmap decoded = new Bitmap(stream))
                     {
                         photo.Bitmap = new Bitmap(decoded);
                     }
-
-                    // Frozen, since it is made on a pool thread and shown on the UI thread.
-                    stream.Position = 0;
-                    BitmapFrame thumbnail = BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
-                    thumbnail.Freeze();
-                    photo.Thumbnail = thumbnail;
 
                     return photo;
                 }
