@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
@@ -11,9 +12,10 @@ namespace HeicConverter.Converters
         public Object Convert(Object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
         {
             // A failed parse leaves 0, so missing or non-numeric input yields 0. Example: 200 with
-            // parameter "0.5" gives 100.
+            // parameter "0.5" gives 100. The parameter is written in XAML, so it is read in the
+            // invariant culture whatever the system's decimal separator.
             Double.TryParse(value?.ToString(), out var originValue);
-            Double.TryParse(parameter?.ToString(), out var multiplier);
+            Double.TryParse(System.Convert.ToString(parameter, CultureInfo.InvariantCulture), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var multiplier);
 
             return originValue * multiplier;
         }
