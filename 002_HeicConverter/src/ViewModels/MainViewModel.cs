@@ -254,7 +254,7 @@ namespace HeicConverter.ViewModels
                     if (String.IsNullOrEmpty(extension)) continue;
                     // The extension check ignores case, so ".HEIC" files from cameras are also
                     // accepted.
-                    if (extension.ToLower().Equals(".heic")) filesToProcess.Add(file);
+                    if (extension.ToLowerInvariant().Equals(".heic")) filesToProcess.Add(file);
                 }
             }
 
