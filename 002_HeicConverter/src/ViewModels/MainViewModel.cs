@@ -245,8 +245,15 @@ namespace HeicConverter.ViewModels
                 if (Directory.Exists(file))
                 {
                     // Folders are searched recursively for .heic files. An unreadable subfolder
-                    // makes GetFiles throw and ends the whole drop.
-                    filesToProcess.AddRange(Directory.GetFiles(file, "*.heic", SearchOption.AllDirectories));
+                    // makes GetFiles throw: that dropped folder is skipped and the rest of the drop
+                    // goes on.
+                    try
+                    {
+                        filesToProcess.AddRange(Directory.GetFiles(file, "*.heic", SearchOption.AllDirectories));
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
                 }
                 else
                 {
