@@ -111,12 +111,13 @@ namespace HeicConverter.Behaviors
             if (selector != null && selector.Items.Count > 0)
             {
                 // While the list can scroll, the start corner shifts 50 per move event toward the
-                // edge being crossed.
-                if (_currentpoint.Y > ((FrameworkElement)AdornedElement).ActualHeight && _viewer.VerticalOffset < selector.ActualHeight && _scrollbar.Visibility == Visibility.Visible)
+                // edge being crossed. The pointer is read again here, since the clamped corner
+                // never lies past either edge.
+                if (Mouse.GetPosition(AdornedElement).Y > ((FrameworkElement)AdornedElement).ActualHeight && _viewer.VerticalOffset < selector.ActualHeight && _scrollbar.Visibility == Visibility.Visible)
                 {
                     _startpoint.Y -= 50;
                 }
-                else if (_currentpoint.Y < 0 && _viewer.VerticalOffset > 0 && _scrollbar.Visibility == Visibility.Visible)
+                else if (Mouse.GetPosition(AdornedElement).Y < 0 && _viewer.VerticalOffset > 0 && _scrollbar.Visibility == Visibility.Visible)
                 {
                     _startpoint.Y += 50;
                 }
