@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Interactivity;
+using System.Windows.Media;
 
 using Control = System.Windows.Controls.ListBox;
 
@@ -14,6 +15,12 @@ namespace HeicConverter.Behaviors
     [Description("Enable Rubberband selection for a WPF listbox object.")]
     public sealed class RubberBandBehavior : Behavior<Control>
     {
+        #region Props
+
+        private RubberBandAdorner _rubberBandAdorner;
+
+        #endregion Props
+
         #region Methods (Constructors)
 
         /// <summary>
@@ -40,7 +47,9 @@ namespace HeicConverter.Behaviors
 
         private void OnLoaded(Object sender, RoutedEventArgs e)
         {
-            var rubberBandAdorner = new RubberBandAdorner(AssociatedObject);
+            // One adorner serves every load: a reload moves it into the current layer instead of
+            // adding another one with its own mouse handlers.
+            var rubberBandAdorner = _rubberBandAdorner ?? (_rubberBandAdorner = new RubberBandAdorner(AssociatedObject));
             var layer = AdornerLayer.GetAdornerLayer(AssociatedObject);
             // Without an adorner layer above the list, rubber-band selection is not added.
             if (layer == null)
@@ -48,6 +57,7 @@ namespace HeicConverter.Behaviors
                 return;
             }
 
+            (VisualTreeHelper.GetParent(rubberBandAdorner) as AdornerLayer)?.Remove(rubberBandAdorner);
             layer.Add(rubberBandAdorner);
         }
 
