@@ -15,7 +15,7 @@ namespace HeicConverter.Controls
     {
         #region Props (Dep. Properies)
 
-        public static readonly DependencyProperty ClockwiseProperty = DependencyProperty.Register("Clockwise", typeof(Boolean),  typeof(CircleProgressArc), new PropertyMetadata(true));
+        public static readonly DependencyProperty ClockwiseProperty = DependencyProperty.Register("Clockwise", typeof(Boolean),  typeof(CircleProgressArc), new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.AffectsRender));
         /// <summary>
         /// Coerced to [0, 99.999] and redrawn on every change.
         /// </summary>
