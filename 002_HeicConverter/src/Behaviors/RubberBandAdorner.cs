@@ -75,6 +75,8 @@ namespace HeicConverter.Behaviors
             }
 
             _currentpoint = Mouse.GetPosition(AdornedElement);
+            // The scroll checks below need the pointer as it is, before the clamp.
+            var pointerY = _currentpoint.Y;
 
             // The moving corner is kept within 0 to 450 across and 0 to 470 down.
             if (_currentpoint.X < 0)
@@ -111,13 +113,13 @@ namespace HeicConverter.Behaviors
             if (selector != null && selector.Items.Count > 0)
             {
                 // While the list can scroll, the start corner shifts 50 per move event toward the
-                // edge being crossed. The pointer is read again here, since the clamped corner
-                // never lies past either edge.
-                if (Mouse.GetPosition(AdornedElement).Y > ((FrameworkElement)AdornedElement).ActualHeight && _viewer.VerticalOffset < selector.ActualHeight && _scrollbar.Visibility == Visibility.Visible)
+                // edge being crossed. The clamped corner never lies past either edge, so the
+                // pointer is tested instead.
+                if (pointerY > ((FrameworkElement)AdornedElement).ActualHeight && _viewer.VerticalOffset < selector.ActualHeight && _scrollbar.Visibility == Visibility.Visible)
                 {
                     _startpoint.Y -= 50;
                 }
-                else if (Mouse.GetPosition(AdornedElement).Y < 0 && _viewer.VerticalOffset > 0 && _scrollbar.Visibility == Visibility.Visible)
+                else if (pointerY < 0 && _viewer.VerticalOffset > 0 && _scrollbar.Visibility == Visibility.Visible)
                 {
                     _startpoint.Y += 50;
                 }
