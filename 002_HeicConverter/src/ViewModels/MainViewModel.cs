@@ -137,8 +137,8 @@ namespace HeicConverter.ViewModels
         {
             // Both results are thrown away. The calls are kept for the run tracking StorageManager
             // may record as it checks.
-            bool firstRun = StorageManager.Current.IsFirstRunSinceUpgrade(StorageManager.Current.LastRunProductVersionValue + 1);
-            bool firstRunSinceInstall = StorageManager.Current.IsFirstRunSinceInstall();
+            StorageManager.Current.IsFirstRunSinceUpgrade(StorageManager.Current.LastRunProductVersionValue + 1);
+            StorageManager.Current.IsFirstRunSinceInstall();
             UpdateVm.CheckUpdates(false);
         }
 
@@ -296,7 +296,7 @@ namespace HeicConverter.ViewModels
 
         public void OpenWaltr()
         {
-            bool result = ProcessHelper.SafeStartBrowserLink("https://dratedex.com/waltr/");
+            ProcessHelper.SafeStartBrowserLink("https://dratedex.com/waltr/");
         }
     }
 

@@ -106,7 +106,7 @@ namespace HeicConverter.ViewModels
 
             // The pool thread reads Format when the work item runs, not when Convert is called.
             // The same Photos collection is passed in, not a copy.
-            bool result = ThreadPool.QueueUserWorkItem(t =>
+            ThreadPool.QueueUserWorkItem(t =>
             {
                 MainViewModel.Current.HeicProcessor.ConvertHeic(photos, outputDirectory, Format);
             });
@@ -129,7 +129,7 @@ namespace HeicConverter.ViewModels
                 if (Photos.Contains(photo))
                 {
                     photo.Bitmap?.Dispose();
-                    bool removed = Photos.Remove(photo);
+                    Photos.Remove(photo);
                 }
             }
 
@@ -139,7 +139,7 @@ namespace HeicConverter.ViewModels
 
         public void ProcessPreviews(IEnumerable<string> files)
         {
-            bool result = ThreadPool.QueueUserWorkItem(t =>
+            ThreadPool.QueueUserWorkItem(t =>
             {
                 MainViewModel.Current.HeicProcessor.CreatePreviewData(files, false);
             });
@@ -150,7 +150,7 @@ namespace HeicConverter.ViewModels
         /// </summary>
         public void AddPreviews(IEnumerable<string> files)
         {
-            bool result = ThreadPool.QueueUserWorkItem(t =>
+            ThreadPool.QueueUserWorkItem(t =>
             {
                 MainViewModel.Current.HeicProcessor.CreatePreviewData(files, true);
             });
