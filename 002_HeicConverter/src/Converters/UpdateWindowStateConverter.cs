@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using System.Windows.Shell;
 
 using static System.Windows.Shell.TaskbarItemProgressState;
 

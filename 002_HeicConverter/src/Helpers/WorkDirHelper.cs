@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 
-using static System.Environment;
-using static System.IO.Path;
-
 namespace HeicConverter.Helpers
 {
     /// <summary>

@@ -3,16 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
-using System.Windows;
-using System.Windows.Media;
 using HeicConverter.Enums;
 using HeicConverter.Helpers;
-using ImageMagick;
-using Common.WinInterop.Helpers;
-using Color = System.Windows.Media.Color;
-using MessageBox = System.Windows.Forms.MessageBox;
-using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
-using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace HeicConverter.ViewModels
 {
