@@ -21,7 +21,7 @@ namespace HeicConverter.Behaviors
 
         private readonly Brush _brush;
 
-        private Boolean _flag;
+        private Boolean _isSelecting;
         private ScrollViewer _viewer;
         private ScrollBar _scrollbar;
 
@@ -38,14 +38,14 @@ namespace HeicConverter.Behaviors
         {
             // Hit testing is off so the overlay never takes clicks meant for the list.
             IsHitTestVisible = false;
-            adornedElement.MouseLeftButtonDown += OnPreviewMouseLeftButtonDown;
-            adornedElement.MouseMove += OnPreviewMouseMove;
+            adornedElement.MouseLeftButtonDown += OnElementMouseLeftButtonDown;
+            adornedElement.MouseMove += OnElementMouseMove;
             adornedElement.PreviewMouseLeftButtonUp += OnPreviewMouseLeftButtonUp;
 
             _brush = new SolidColorBrush(SystemColors.HighlightColor) { Opacity = 0.3 };
         }
 
-        private void OnPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void OnElementMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             var selector = AdornedElement as ListBox;
 
@@ -63,13 +63,13 @@ namespace HeicConverter.Behaviors
             // Capture keeps moves coming after the pointer leaves the list; a non-ListBox gives
             // null, which releases capture instead.
             Mouse.Capture(selector);
-            _flag = true;
+            _isSelecting = true;
         }
 
-        private void OnPreviewMouseMove(object sender, MouseEventArgs e)
+        private void OnElementMouseMove(object sender, MouseEventArgs e)
         {
             // Moves only count while the button is held after a press on this element.
-            if (e.LeftButton != MouseButtonState.Pressed || !_flag)
+            if (e.LeftButton != MouseButtonState.Pressed || !_isSelecting)
             {
                 return;
             }
@@ -133,9 +133,9 @@ namespace HeicConverter.Behaviors
             }
 
             // Only items with a realized container are tested; others keep their selection state.
-            foreach (var primitive in selector.Items)
+            foreach (var dataItem in selector.Items)
             {
-                if (selector.ItemContainerGenerator.ContainerFromItem(primitive) is ListBoxItem item)
+                if (selector.ItemContainerGenerator.ContainerFromItem(dataItem) is ListBoxItem item)
                 {
                     var point = item.TransformToAncestor(AdornedElement).Transform(new Point(0, 0));
 
@@ -208,7 +208,7 @@ namespace HeicConverter.Behaviors
             _startpoint = new Point(0, 0);
             AdornedElement.ReleaseMouseCapture();
             InvalidateVisual();
-            _flag = false;
+            _isSelecting = false;
         }
     }
 }
