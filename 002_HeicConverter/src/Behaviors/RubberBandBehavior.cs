@@ -1,11 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Interactivity;
 using System.Windows.Media;
-
-using Control = System.Windows.Controls.ListBox;
 
 namespace HeicConverter.Behaviors
 {
@@ -13,7 +12,7 @@ namespace HeicConverter.Behaviors
     /// Enable Rubberband selection for a WPF listbox object.
     /// </summary>
     [Description("Enable Rubberband selection for a WPF listbox object.")]
-    public sealed class RubberBandBehavior : Behavior<Control>
+    public sealed class RubberBandBehavior : Behavior<ListBox>
     {
         #region Props
 
