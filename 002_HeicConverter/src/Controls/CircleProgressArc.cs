@@ -22,7 +22,7 @@ namespace HeicConverter.Controls
         /// <summary>
         /// Setting this animates Value from the old number to the new one instead of jumping.
         /// </summary>
-        public static readonly DependencyProperty ValueSmoothProperty = DependencyProperty.Register("ValueSmooth", typeof(Double), typeof(CircleProgressArc), new PropertyMetadata(0.0, Changing));
+        public static readonly DependencyProperty ValueSmoothProperty = DependencyProperty.Register("ValueSmooth", typeof(Double), typeof(CircleProgressArc), new PropertyMetadata(0.0, OnValueSmoothChanged));
 
         #endregion Props (Dep. Properies)
 
@@ -65,7 +65,7 @@ namespace HeicConverter.Controls
 
         #region Methods (Funcs)
 
-        public static void Changing(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        public static void OnValueSmoothChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
             var animation = new DoubleAnimation
             {
