@@ -108,9 +108,9 @@ namespace HeicConverter.ViewModels
         /// Takes the view's selected items, usually a non-generic IEnumerable. Anything else, or an
         /// empty selection, does nothing.
         /// </summary>
-        private void Delete(object sender)
+        private void Delete(object selectedItems)
         {
-            if (!(sender is System.Collections.IEnumerable items)) return;
+            if (!(selectedItems is System.Collections.IEnumerable items)) return;
             // Copied to an array before any removal, since the selection can be backed by the
             // collection being changed.
             var photos = items.Cast<Photo>().ToArray();
